@@ -128,8 +128,9 @@ public class CannonRotate : MonoBehaviour
 		
 		// "Dominant" rotation axis
 		
-		if (Mathf.Abs(yMove) > Mathf.Abs(yRotation)) 
-			yRotation = yMove;
+		// The Vertical axis moves mouseY as a held touch does, since yRotation is an absolute
+		// elevation that a per-frame step could never outweigh.
+		yRotation = mouseY += yMove;
 		
 		// The source with the larger magnitude wins this frame; tilt and keys are not added
 		// together.

@@ -19,6 +19,8 @@ public class StartGameScript : MonoBehaviour {
     }
 
     IEnumerator Start() {
+        lookAt = Camera.main.GetComponent<SmoothLookAt>();
+
         // Force the orientation of the screen for platform with default 
         // rotation to landscape.
         switch (Input.deviceOrientation) {
@@ -33,8 +35,6 @@ public class StartGameScript : MonoBehaviour {
                 break;
         }
         yield return null;
-
-        lookAt = Camera.main.GetComponent<SmoothLookAt>();
     }
 
     void Update() {
@@ -54,8 +54,7 @@ public class StartGameScript : MonoBehaviour {
 			// cannonballs no longer are an attraction to the player.
 			spawnPosition = new Vector3(x, 20, z);
 			Transform t = (Transform)Instantiate(cannonballPrefab, spawnPosition, Quaternion.identity);
-            // lookAt is assigned only after Start's first yield, so it can still be null in the
-            // first frames. The camera follows the first ball until that ball is destroyed.
+            // The camera follows the first ball until that ball is destroyed.
             if (lookAt.target == null) {
                 lookAt.target = t;
             }

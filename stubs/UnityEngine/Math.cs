@@ -192,7 +192,7 @@ namespace UnityEngine {
 		static float Degrees(float radians) {
 			float a = radians * Mathf.Rad2Deg % 360;
 			a = a < 0 ? a + 360 : a;
-			return a >= 360 ? 0 : a;
+			return a >= 360 || a == 0 ? 0 : a;
 		}
 	}
 

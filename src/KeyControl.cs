@@ -21,6 +21,10 @@ public class KeyControl : MonoBehaviour {
     void Update() {	
         // If game is running
         if (!levelLogic.IsPaused() && !levelLogic.IsOver()) {
+            // Escape, which is also Android's back key, opens the pause menu
+            if (Input.GetKeyDown(KeyCode.Escape)) {
+                levelLogic.PauseGame();
+            }
             // Fire cannonballs only when the cursor is far enough to the right
             if (Input.mousePosition.x > 200 * factor + 80) {
                 if (Input.GetButton("Fire1")) {

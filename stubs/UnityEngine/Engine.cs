@@ -196,7 +196,7 @@ namespace UnityEngine {
 		}
 	}
 
-	public enum KeyCode { UpArrow, DownArrow, RightArrow, LeftArrow }
+	public enum KeyCode { UpArrow, DownArrow, RightArrow, LeftArrow, Escape }
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 

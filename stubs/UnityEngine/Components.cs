@@ -17,7 +17,7 @@ namespace UnityEngine {
 		/// The camera tagged MainCamera in the level.
 		/// </summary>
 		public static Camera main {
-			get { return Engine.objects.Where(go => go && go.CompareTag("MainCamera")).Select(go => go.GetComponent<Camera>()).FirstOrDefault(); }
+			get { return Engine.objects.Where(go => go.CompareTag("MainCamera")).Select(go => go.GetComponent<Camera>()).FirstOrDefault(); }
 		}
 	}
 

@@ -198,7 +198,7 @@ namespace UnityEngine {
 
 	public enum KeyCode { UpArrow, DownArrow, RightArrow, LeftArrow, Escape }
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Stationary, Ended, Canceled }
 
 	public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
 

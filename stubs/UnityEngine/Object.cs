@@ -79,7 +79,7 @@ namespace UnityEngine {
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 
 		public static GameObject Find(string name) {
-			return Engine.objects.FirstOrDefault(go => go.name == name && go);
+			return Engine.objects.FirstOrDefault(go => go.name == name);
 		}
 
 		public bool CompareTag(string tag) {

@@ -158,6 +158,7 @@ namespace UnityEngine {
 			if (dt <= 0) {
 				return;
 			}
+			List<BoxCollider> boxes = Components<BoxCollider>().ToList();
 			foreach (Rigidbody body in Components<Rigidbody>().ToList()) {
 				Vector3 from = body.transform.position;
 				body.velocity += gravity * dt;
@@ -165,7 +166,7 @@ namespace UnityEngine {
 				body.transform.position = to;
 				BoxCollider hit = null;
 				float first = 2;
-				foreach (BoxCollider box in Components<BoxCollider>()) {
+				foreach (BoxCollider box in boxes) {
 					float entry = box.gameObject == body.gameObject ? 2 : box.Entry(from, to);
 					if (entry < first) {
 						first = entry;

@@ -92,8 +92,7 @@ public static class Scenes {
 		gui.scoreStyle = new GUIStyle();
 		gui.scoreStatisticsStyle = new GUIStyle();
 		gui.accuracyStatisticsStyle = new GUIStyle();
-		// Charges fully in two seconds of holding Fire1.
-		controller.AddComponent<KeyControl>().powerIncreaseMultiplier = 0.5f;
+		controller.AddComponent<KeyControl>();
 		FireScript fire = controller.AddComponent<FireScript>();
 		fire.shell = shell;
 		fire.fireSound = new AudioClip { name = "fire" };

@@ -104,17 +104,19 @@ public class CannonRotate : MonoBehaviour
 		float threshold = 0.1f;
 		yRotation = mouseY; // initiate with mouseY variable to make it possible for the user to tilt and while tilting move finger up/down
 		
-		// Tilt within ±0.1 gives no turn. Above that, the threshold is subtracted so turning
-		// starts from zero instead of jumping; for example, accelZ 0.3 becomes 0.2, times 3 gives
-		// 0.6 degrees this frame.
+		// A turn reading within ±0.1 gives no turn, even while the other axis is tilted past it.
+		// Above that, the threshold is subtracted so turning starts from zero instead of jumping;
+		// for example, accelZ 0.3 becomes 0.2, times 3 gives 0.6 degrees this frame.
 		if ( Mathf.Abs(accelZ) > threshold || Mathf.Abs(accelX) > threshold) {
 			
 	
 			// Adjust it, but not so fast
-			if (accelZ < 0)
+			if (accelZ < -threshold)
 				accelZ += threshold;
-			else
+			else if (accelZ > threshold)
 				accelZ -= threshold;
+			else
+				accelZ = 0;
 			
 			xRotation = accelZ * multiplier;
 	

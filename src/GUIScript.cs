@@ -116,6 +116,8 @@ public class GUIScript : MonoBehaviour {
     void Start() {
         FlurryAndroid.onStartSession("YOUR_FLURRY_API_KEY", true, true);
         timeNormalColor = timeStyle.normal.textColor;
+        timeDefaultFontSize = timeStyle.fontSize;
+        scoreDefaultFontSize = scoreStyle.fontSize;
         
         levelLogic = GetComponent<LevelLogic>();
         keyControl = GetComponent<KeyControl>();
@@ -184,17 +186,12 @@ public class GUIScript : MonoBehaviour {
 
     void DisplayScore(float factor) {
         Rect scoreRect = new Rect(0, 0, factor * scoreContainer.width, factor * scoreContainer.height);
-        // The label uses a fixed unscaled rectangle, while the scaled and shrunk scoreRect is not
-        // used for the label.
-        Rect scoreLabelRect = new Rect(0, 0, 85, 37);
         GUI.DrawTexture(scoreRect, scoreContainer);
 
-        // scoreDefaultFontSize is never assigned in this class, so it stays 0 unless set
-        // elsewhere.
         scoreStyle.fontSize = (int)(scoreDefaultFontSize * factor);
         scoreRect.width -= factor * 20;
         scoreRect.height -= factor * 20;
-        GUI.Label(scoreLabelRect, levelLogic.GetStatistics().GetScore().ToString(), scoreStyle);
+        GUI.Label(scoreRect, levelLogic.GetStatistics().GetScore().ToString(), scoreStyle);
     }
 
     void DisplayPauseMenu(float factor) {

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class KeyControl : MonoBehaviour {
 	
-	public float powerIncreaseMultiplier = 0.008f;
+	public float powerIncreaseMultiplier = 0.5f;
 	
 	float forceScale; 
     FireScript fireScript;

@@ -30,9 +30,8 @@ public class TargetSpawnScript : MonoBehaviour
         renderer.enabled = faceRenderer.enabled = false;
         remainingText = GetComponentInChildren<TextMesh>();
 
-        // With the defaults this is 10 plus 10 to 25, so 20 to 35 seconds.
-        lifeTime = minimumTargetLifeTime + 
-            Random.Range(minimumTargetLifeTime, maximumTargetLifeTime);
+        // With the defaults this is 10 to 25 seconds.
+        lifeTime = Random.Range(minimumTargetLifeTime, maximumTargetLifeTime);
 
         if(spawnSound != null)
         {

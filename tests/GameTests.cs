@@ -43,9 +43,11 @@ public class GameTests {
 		Input.deviceOrientation = DeviceOrientation.FaceUp;
 		Engine.Run(1);
 		Assert.Equal(ScreenOrientation.LandscapeLeft, Screen.orientation);
-		Engine.Run(120);
-		Assert.Equal(ScreenOrientation.AutoRotation, Screen.orientation);
+		// A ball that falls during the half-second wait is followed already.
+		Engine.Run(29);
 		Assert.True(Find<SmoothLookAt>("Main Camera").target);
+		Engine.Run(91);
+		Assert.Equal(ScreenOrientation.AutoRotation, Screen.orientation);
 		Assert.NotEqual(0f, Camera.main.transform.rotation.eulerAngles.y);
 
 		Input.mousePosition = new Vector3(600, 550, 0);
@@ -92,6 +94,10 @@ public class GameTests {
 		Engine.Run(60);
 		Assert.Equal(340, cannon.rotation.eulerAngles.x, 0.5);
 		Assert.True(Drew("texture arrowUp") && Drew("texture arrowDown"));
+		// Tilted sideways past the threshold, with a small turn reading, the cannon keeps still.
+		Input.acceleration = new Vector3(0.5f, 0.05f, -1);
+		Engine.Run(30);
+		Assert.Equal(45, cannon.rotation.eulerAngles.y, 0.5);
 	}
 
 	[Fact]
@@ -167,6 +173,7 @@ public class GameTests {
 		Assert.True(target.renderer.enabled && face.enabled);
 		TextMesh text = target.transform.GetComponentInChildren<TextMesh>();
 		int seconds = int.Parse(text.text);
+		Assert.InRange(seconds, 9, 24);
 		Engine.Run(60);
 		Assert.Equal(seconds - 1, int.Parse(text.text));
 

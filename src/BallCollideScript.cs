@@ -22,7 +22,7 @@ public class BallCollideScript : MonoBehaviour {
 		if (levelLogic == null) {
 			GameObject cannonController = GameObject.Find("Cannon-Controller");
 			if (cannonController)
-				levelLogic = (LevelLogic) cannonController.GetComponent<LevelLogic>();
+				levelLogic = cannonController.GetComponent<LevelLogic>();
 		}
 	}
 

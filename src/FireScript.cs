@@ -26,7 +26,7 @@ public class FireScript : MonoBehaviour {
 	void Start () {
 		this.muzzleTransform = GameObject.Find ("Muzzle").transform;
 		this.cannon = GameObject.Find ("Cannon");
-		this.levelLogic = (LevelLogic) GameObject.Find("Cannon-Controller").GetComponent<LevelLogic>();
+		this.levelLogic = GameObject.Find("Cannon-Controller").GetComponent<LevelLogic>();
 	}	
 
 	// Returns from 0f (not ready) to 1f (ready), to animate the button

@@ -126,14 +126,14 @@ public class GUIScript : MonoBehaviour {
         texturesOver = new Texture[4];
         rects = new Rect[] { new Rect(0, 0, 0, 0), new Rect(0, 0, 0, 0), new Rect(0, 0, 0, 0),
             new Rect(0, 0, 0, 0) };
-        textures[0] = resumeTexture;
-        textures[1] = restartTexture;
-        textures[2] = exitTexture;
-        textures[3] = playAgainTexture;
-        texturesOver[0] = resumeOverTexture;
-        texturesOver[1] = restartOverTexture;
-        texturesOver[2] = exitOverTexture;
-        texturesOver[3] = playAgainOverTexture;
+        textures[(int)GameMenuItems.RESUME] = resumeTexture;
+        textures[(int)GameMenuItems.RESTART] = restartTexture;
+        textures[(int)GameMenuItems.EXIT] = exitTexture;
+        textures[(int)GameMenuItems.PLAY_AGAIN] = playAgainTexture;
+        texturesOver[(int)GameMenuItems.RESUME] = resumeOverTexture;
+        texturesOver[(int)GameMenuItems.RESTART] = restartOverTexture;
+        texturesOver[(int)GameMenuItems.EXIT] = exitOverTexture;
+        texturesOver[(int)GameMenuItems.PLAY_AGAIN] = playAgainOverTexture;
 
         blurEffect = Camera.main.GetComponent<BlurEffect>();
     }
@@ -202,8 +202,7 @@ public class GUIScript : MonoBehaviour {
 
     /// <summary>
     /// Lays out the given items as a centred vertical stack, highlights the one under the mouse and
-    /// runs its action on a left click. Rects and textures are indexed by the GameMenuItems value,
-    /// so that enum's order must match the texture arrays filled in Start.
+    /// runs its action on a left click. Rects and textures are indexed by the GameMenuItems value.
     /// </summary>
     void DisplayMenuItems(GameMenuItems[] items, float verticalCenter, float factor) {
         AdvertisementHandler.ShowAds();

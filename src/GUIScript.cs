@@ -398,13 +398,13 @@ public class GUIScript : MonoBehaviour {
         if (displayFirebar) {
             float scale = keyControl.GetForceScale();
             texRect = new Rect(left + factor * firebarX, factor * firebarY, factor * firebarBottom.width, factor * firebarBottom.height);
-            // tpY is how much of the bar stays empty, measured from the top; e.g. with a 200 px
-            // bar and a scale of 0.25 it is 150, so only the lower 50 px show the scale.
-            int tpY = (int)(texRect.height * (1 - scale));
-            Rect topOfTexRect = new Rect(texRect.x, texRect.y + tpY, texRect.width, texRect.height - tpY);
-            // Drawing at -tpY inside the clipping group keeps the scale texture anchored at the
-            // bar's position, so it is revealed from the bottom rather than squashed.
-            Rect subTexRect = new Rect(0, -tpY, texRect.width, texRect.height);
+            // emptyHeight is how much of the bar stays empty, measured from the top; e.g. with a
+            // 200 px bar and a scale of 0.25 it is 150, so only the lower 50 px show the scale.
+            int emptyHeight = (int)(texRect.height * (1 - scale));
+            Rect topOfTexRect = new Rect(texRect.x, texRect.y + emptyHeight, texRect.width, texRect.height - emptyHeight);
+            // Drawing at -emptyHeight inside the clipping group keeps the scale texture anchored at
+            // the bar's position, so it is revealed from the bottom rather than squashed.
+            Rect subTexRect = new Rect(0, -emptyHeight, texRect.width, texRect.height);
 
             GUI.DrawTexture(texRect, firebarBottom);
             GUI.BeginGroup(topOfTexRect);

@@ -54,10 +54,10 @@ public class TargetSpawnScript : MonoBehaviour
         }
 
         // Truncation toward zero gives 0 for the whole final second, e.g. 0.7 left gives 0.
-        int ls = (int)(lifeTime - timeAfterSpawn);
-        if(secondsRemaining != ls)
+        int secondsLeft = (int)(lifeTime - timeAfterSpawn);
+        if(secondsRemaining != secondsLeft)
         {
-            secondsRemaining = ls;
+            secondsRemaining = secondsLeft;
             remainingText.text = secondsRemaining.ToString();
         }
 

@@ -102,7 +102,6 @@ public class CannonRotate : MonoBehaviour
 		
 		float multiplier = 3f;
 		float threshold = 0.1f;
-		yRotation = mouseY; // initiate with mouseY variable to make it possible for the user to tilt and while tilting move finger up/down
 		
 		// A turn reading within ±0.1 gives no turn, even while the other axis is tilted past it.
 		// Above that, the threshold is subtracted so turning starts from zero instead of jumping;
